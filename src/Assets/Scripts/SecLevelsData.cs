@@ -1,0 +1,4 @@
+public class SecLevelsData {
+	public static Map.GameMode mode;
+	public static int levelsCount;
+}
