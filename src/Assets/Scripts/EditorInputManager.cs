@@ -25,4 +25,9 @@ public class EditorInputManager : MonoBehaviour {
 	{
 		instance = this;
 	}
+
+	public void setType(int type)
+	{
+		this.type = (EditorInputType)type;
+	}
 }

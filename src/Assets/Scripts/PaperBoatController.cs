@@ -31,11 +31,11 @@ public class PaperBoatController : MonoBehaviour {
 	int moveBoatType;
 	void Start() {
 		randomBoatPosition();
-		if(GameData.instance.mode == Const.GameMode.Easy && GameData.instance.level == 4){
+		if(GameData.instance.mode == Map.GameMode.easy && GameData.instance.level == 4){
 			isGuide = true;
 		}
 		bool isLevelValid = true;
-		if (GameData.instance.mode == Const.GameMode.Easy && GameData.instance.level <= 4) {
+		if (GameData.instance.mode == Map.GameMode.easy && GameData.instance.level <= 4) {
 			isLevelValid = false;
 		}
 

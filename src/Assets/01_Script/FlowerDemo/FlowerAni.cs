@@ -1,0 +1,3 @@
+public class FlowerAni {
+	public enum FlowerType { Black, Blue, Green, Red, Yellow }
+}

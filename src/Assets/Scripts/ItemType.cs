@@ -1,0 +1,7 @@
+public enum ItemType {
+	CommonTypeA,
+	CommonTypeB,
+	CommonTypeC,
+	CommonTypeD,
+	CommonTypeE,
+}

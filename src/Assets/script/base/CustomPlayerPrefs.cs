@@ -1,0 +1,23 @@
+using UnityEngine;
+
+public class CustomPlayerPrefs {
+    public static int GetInt(string key, int defaultValue = 0) {
+        return PlayerPrefs.GetInt(key, defaultValue);
+    }
+
+    public static void SetInt(string key, int value) {
+        PlayerPrefs.SetInt(key, value);
+    }
+
+    public static string GetString(string key, string defaultValue = "") {
+        return PlayerPrefs.GetString(key, defaultValue);
+    }
+
+    public static void SetString(string key, string value) {
+        PlayerPrefs.SetString(key, value);
+    }
+
+    public static void DeleteKey(string key) {
+        PlayerPrefs.DeleteKey(key);
+    }
+}

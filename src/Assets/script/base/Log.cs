@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class Log {
+    public static void i(string info) {
+        Debug.Log(info);
+    }
+}

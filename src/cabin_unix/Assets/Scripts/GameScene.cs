@@ -1,0 +1,6 @@
+public enum GameScene
+{
+    Enter,
+    Levels,
+    Game
+}
