@@ -21,7 +21,7 @@ public static class Game {
 		Host.reset();
 		Application.dataPath = dataPath ?? Path.Combine(findRoot(), "src", "Assets");
 		Application.persistentDataPath = persistentPath
-			?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "PaperLotus");
+			?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "PaperLotus");
 		Directory.CreateDirectory(Application.persistentDataPath);
 		if (started) {
 			freshStatics();

@@ -1,3 +1,4 @@
+using System.Linq;
 using zenreza.MiraVex;
 using UnityEngine;
 using UnityEngine.UI;
@@ -235,7 +236,7 @@ public class DataTests : GameTest {
 		data.addHint(1);
 		run("press HintItem1 onItemClick");
 		Assert.True(on("BuyHintDialog") && !on("HintDialog"));
-		GameContrlloer.instance.buyHint();
+		run("press GameContrlloer buyHint");
 		Assert.Equal(1, data.getLevelValidHintCount(M.easy, 2));
 		Assert.Equal(0, data.getLevelValidHintCount(M.easy, 3));
 		Assert.True(GameContrlloer.instance.isThisHintValid(1) && !GameContrlloer.instance.isThisHintValid(2));
@@ -280,8 +281,11 @@ public class DataTests : GameTest {
 		GameData.instance.mapData = FileHelper.readMap(M.easy, 20);
 		Host.loadScene("game");
 		run("wait 1");
-		GameContrlloer.instance.onWin();
-		run("wait 4.5");
+		foreach (Step s in GameContrlloer.instance.steps.ToArray().Reverse()) {
+			Vector3 p = Selector.instance.grids.SelectMany(r => r).First(g => g.GetComponent<Grid>().item == s.item).transform.position;
+			run($"down {p.x} {p.y}", $"move {s.x} {-s.y}", $"up {s.x} {-s.y}", "wait 2");
+		}
+		run("wait 3");
 		Assert.Equal(M.common, GameData.instance.mode);
 		Assert.Equal(1, GameData.instance.level);
 		GameUIController.instance.gotoSeclevel();

@@ -125,8 +125,7 @@ public class ScreenTests : GameTest {
 		run("wait 1");
 		Assert.True(first == null && GameContrlloer.instance != null);
 		Assert.False(Loading.instance.loadingUI.gameObject.activeSelf);
-		GameContrlloer.instance.onWin();
-		run("wait 4.5");
+		run("wait 3", "down 0 -5", "move 2 0", "up 2 0", "wait 5");
 		Assert.Equal(3, GameData.instance.level);
 		Assert.True(GameDataManager.instance.isLevelFinish(Map.GameMode.easy, 2));
 		run("press GameUI gotoSeclevel", "wait 1.2");
@@ -158,13 +157,15 @@ public class ScreenTests : GameTest {
 
 	[Fact]
 	public void anEmptyPaperOffersAnAdAndStillGivesANewWord() {
+		MoPubAdsManager.instance.testAdFilled = true;
+		UnityEngine.Random.InitState(3);
 		game(Map.GameMode.easy, 6);
 		PaperBoatController pb = UnityEngine.Object.FindObjectOfType<PaperBoatController>();
-		pb.isThisLevelTheaterWordEmpty = true;
-		pb.onBoatClick();
-		run("wait 1.2");
+		Assert.True(pb.isThisLevelTheaterWordEmpty);
+		Vector3 p = pb.paperBoat.transform.position;
+		run($"down {p.x} {p.y}", $"up {p.x} {p.y}", "wait 1.2");
 		Assert.True(GameUIController.instance.askNewWordEles[0].objVisiable);
-		pb.adsForNewWord();
+		run("press PaperBoatController adsForNewWord");
 		Assert.True(pb.isThisLevelTheaterWordNew);
 		run("wait 4");
 		Assert.Contains(pb.thisLevelTheaterWordIndex, TheaterDataManager.instance.getFinishCollectList(C.CollectionTheater1));

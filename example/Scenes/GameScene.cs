@@ -104,7 +104,6 @@ public static class GameSceneBuilder {
 
 	static LineRenderer lines(string name, Transform parent) {
 		LineRenderer l = Build.add<LineRenderer>(Build.obj(name, parent, false));
-		l.SetPositions(new[] { new Vector3(2, -5.5f, 0), new Vector3(1, -1, 0) });
 		Build.add<LineAni>(l.gameObject).lines = fades(l.transform, name + "Line");
 		return l;
 	}

@@ -1,4 +1,4 @@
-// Stand-in for ZenrezaMiniJSON: Json.Serialize / Json.Deserialize over System.Text.Json (objects, lists, long, double, string, bool, null).
+// Stand-in for ZenrezaMiniJSON: Json.Serialize / Json.Deserialize over System.Text.Json (objects, lists, long, double, string, bool).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -59,10 +59,8 @@ namespace ZenrezaMiniJSON {
         }
 
         static void write(Utf8JsonWriter w, object obj) {
-            if (obj == null) {
-                w.WriteNullValue();
-            } else if (obj is string || obj is char || obj is Enum) {
-                w.WriteStringValue(obj.ToString());
+            if (obj is string) {
+                w.WriteStringValue((string)obj);
             } else if (obj is bool) {
                 w.WriteBooleanValue((bool)obj);
             } else if (obj is IDictionary) {
@@ -78,14 +76,10 @@ namespace ZenrezaMiniJSON {
                     write(w, item);
                 }
                 w.WriteEndArray();
-            } else if (obj is float) {
-                w.WriteNumberValue((float)obj);
-            } else if (obj is double || obj is decimal) {
-                w.WriteNumberValue(Convert.ToDouble(obj));
-            } else if (obj is IConvertible) {
-                w.WriteNumberValue(Convert.ToInt64(obj));
+            } else if (obj is double) {
+                w.WriteNumberValue((double)obj);
             } else {
-                w.WriteStringValue(obj.ToString());
+                w.WriteNumberValue(Convert.ToInt64(obj));
             }
         }
     }

@@ -21,11 +21,10 @@ namespace UnityEngine
         public static implicit operator bool(Object o) => !dead(o);
         public override string ToString() => name + " (" + GetType().Name + ")";
 
-        public static T Instantiate<T>(T original) where T : Object => Host.instantiate(original, null, null, true);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => Host.instantiate(original, parent, null, false);
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => Host.instantiate(original, parent, null, worldPositionStays);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => Host.instantiate(original, null, position, true);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => Host.instantiate(original, parent, position, true);
+        public static T Instantiate<T>(T original) where T : Object => Host.instantiate(original, null, null);
+        public static T Instantiate<T>(T original, Transform parent) where T : Object => Host.instantiate(original, parent, null);
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => Host.instantiate(original, null, position);
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => Host.instantiate(original, parent, position);
 
         public static void Destroy(Object obj, float t = 0f) { if (!dead(obj)) Host.destroys.Add((obj, Time.time + t)); }
         public static T[] FindObjectsOfType<T>() where T : Object => Host.all.OfType<T>().Where(c => ((Component)(Object)c).gameObject.activeInHierarchy).ToArray();
@@ -43,7 +42,6 @@ namespace UnityEngine
         internal bool self = true, keep;
         public string tag = "Untagged";
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name)
         {
             this.name = name;
@@ -55,7 +53,7 @@ namespace UnityEngine
         public GameObject gameObject => this;
         public bool activeSelf => self;
         public bool activeInHierarchy => !destroyed && self && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
-        public bool active { get => activeInHierarchy; set => SetActive(value); }
+        public bool active => activeInHierarchy;
 
         public void SetActive(bool value)
         {
@@ -79,25 +77,14 @@ namespace UnityEngine
 
         public T GetComponent<T>() => comps.OfType<T>().FirstOrDefault();
         public T[] GetComponents<T>() => comps.OfType<T>().ToArray();
-        public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
-        {
-            var r = new List<T>();
-            void walk(Transform t)
-            {
-                if (!includeInactive && !t.gameObject.activeInHierarchy) return;
-                r.AddRange(t.gameObject.comps.OfType<T>());
-                foreach (var c in t.children) walk(c);
-            }
-            walk(transform);
-            return r.ToArray();
-        }
+        public T GetComponentInChildren<T>() => !activeInHierarchy ? default
+            : comps.OfType<T>().Concat(transform.children.Select(c => c.gameObject.GetComponentInChildren<T>()).Where(r => r != null)).FirstOrDefault();
 
         public static GameObject Find(string name)
         {
-            var parts = name.TrimStart('/').Split('/', 2);
+            var parts = name.Split('/', 2);
             foreach (var g in Host.objects)
-                if (g.name == parts[0] && g.activeInHierarchy && (!name.StartsWith("/") || g.transform.parent == null))
+                if (g.name == parts[0] && g.activeInHierarchy)
                 {
                     if (parts.Length == 1) return g;
                     var t = g.transform.Find(parts[1]);
@@ -133,24 +120,12 @@ namespace UnityEngine
         public override string name { get => go.name; set => go.name = value; }
         public string tag { get => go.tag; set => go.tag = value; }
         public T GetComponent<T>() => go.GetComponent<T>();
-        public T GetComponentInChildren<T>(bool includeInactive = false) => go.GetComponentInChildren<T>(includeInactive);
-        public void SendMessage(string methodName, object value = null) => go.SendMessage(methodName, value);
+        public T GetComponentInChildren<T>() => go.GetComponentInChildren<T>();
     }
 
     public class Behaviour : Component
     {
-        bool _enabled = true;
-        public bool enabled
-        {
-            get => _enabled;
-            set
-            {
-                if (_enabled == value) return;
-                _enabled = value;
-                if (this is MonoBehaviour mb && mb.awake && go.activeInHierarchy) Host.call(mb, value ? "OnEnable" : "OnDisable");
-            }
-        }
-        public bool isActiveAndEnabled => _enabled && go != null && go.activeInHierarchy;
+        public bool isActiveAndEnabled => go != null && go.activeInHierarchy;
     }
 
     public class MonoBehaviour : Behaviour
@@ -159,8 +134,7 @@ namespace UnityEngine
 
         public Coroutine StartCoroutine(IEnumerator routine)
         {
-            var c = new Coroutine { owner = this };
-            c.stack.Push(routine);
+            var c = new Coroutine { owner = this, routine = routine };
             Host.routines.Add(c);
             if (!go.activeInHierarchy) Console.Error.WriteLine("Coroutine couldn't be started because the game object '" + name + "' is inactive!");
             c.step();
@@ -211,10 +185,9 @@ namespace UnityEngine
         public int childCount => children.Count;
         public int GetChildCount() => children.Count;
         public Transform GetChild(int i) => children[i];
-        public int GetSiblingIndex() => _parent == null ? Host.objects.Where(g => g.transform._parent == null).ToList().IndexOf(go) : _parent.children.IndexOf(this);
+        public int GetSiblingIndex() => _parent.children.IndexOf(this);
         public void SetSiblingIndex(int i)
         {
-            if (_parent == null) return;
             _parent.children.Remove(this);
             _parent.children.Insert(Math.Clamp(i, 0, _parent.children.Count), this);
         }
@@ -232,39 +205,21 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour owner;
-        internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
+        internal IEnumerator routine;
         internal bool done, endOfFrame;
         internal int frame;
         internal float until;
-        internal Coroutine waitFor;
 
-        internal bool ready => !done && !endOfFrame && Host.frame >= frame && Time.time >= until - 1e-4f && (waitFor == null || waitFor.done);
+        internal bool ready => !done && !endOfFrame && Host.frame >= frame && Time.time >= until - 1e-4f;
 
         internal void step()
         {
-            endOfFrame = false; waitFor = null; until = 0; frame = Host.frame + 1;
-            while (!done)
-            {
-                if (!owner || !owner.go.activeInHierarchy) { done = true; return; }
-                var top = stack.Peek();
-                bool more;
-                try { more = top.MoveNext(); }
-                catch (Exception e) { Host.fail(e); done = true; return; }
-                if (!more)
-                {
-                    stack.Pop();
-                    if (stack.Count == 0) done = true;
-                    continue;
-                }
-                switch (top.Current)
-                {
-                    case IEnumerator e: stack.Push(e); continue;
-                    case WaitForSeconds w: until = Time.time + w.seconds; return;
-                    case WaitForEndOfFrame: endOfFrame = true; return;
-                    case Coroutine c: waitFor = c; return;
-                    default: return;
-                }
-            }
+            endOfFrame = false; until = 0; frame = Host.frame + 1;
+            if (!owner || !owner.go.activeInHierarchy) { done = true; return; }
+            try { done = !routine.MoveNext(); }
+            catch (Exception e) { Host.fail(e); done = true; return; }
+            if (routine.Current is WaitForSeconds w) until = Time.time + w.seconds;
+            else if (routine.Current is WaitForEndOfFrame) endOfFrame = true;
         }
     }
 
@@ -363,13 +318,12 @@ namespace UnityEngine
             if (!on)
             {
                 foreach (var c in routines) if (list.Contains(c.owner)) c.done = true;
-                foreach (var mb in list) if (mb.awake && mb.enabled) call(mb, "OnDisable");
                 return;
             }
             if (defer > 0) return;
             foreach (var mb in list)
                 if (!mb.awake) wake(mb);
-                else if (mb.enabled) call(mb, "OnEnable");
+                else call(mb, "OnEnable");
         }
 
         internal static void destroyNow(Object o)
@@ -392,7 +346,6 @@ namespace UnityEngine
             }
             else if (o is Component c && !(c is Transform))
             {
-                if (c is MonoBehaviour mb && mb.awake && mb.isActiveAndEnabled) call(mb, "OnDisable");
                 destroyComp(c);
                 c.go.comps.Remove(c);
             }
@@ -400,16 +353,12 @@ namespace UnityEngine
         }
         static void destroyComp(Component c)
         {
-            if (c is MonoBehaviour mb)
-            {
-                foreach (var r in routines) if (r.owner == mb) r.done = true;
-                if (mb.awake) call(mb, "OnDestroy");
-            }
+            if (c is MonoBehaviour mb) foreach (var r in routines) if (r.owner == mb) r.done = true;
             c.destroyed = true;
             all.Remove(c);
         }
 
-        internal static T instantiate<T>(T original, Transform parent, Vector3? pos, bool worldStays) where T : Object
+        internal static T instantiate<T>(T original, Transform parent, Vector3? pos) where T : Object
         {
             var src = original as GameObject ?? (original as Component)?.gameObject;
             if (src == null) return (T)clone(original, new Dictionary<Object, Object>());
@@ -422,7 +371,7 @@ namespace UnityEngine
                 copy.name = src.name + "(Clone)";
                 foreach (var kv in map) if (kv.Key is Component c && !(c is Transform)) copyFields(c, (Component)kv.Value, map);
                 var t = copy.transform;
-                if (parent != null) { t.SetParent(parent, false); if (worldStays && pos == null) t.position = src.transform.position; }
+                if (parent != null) t.SetParent(parent, false);
                 else t.localPosition = src.transform.position;
                 if (pos != null) t.position = pos.Value;
             }
@@ -452,12 +401,11 @@ namespace UnityEngine
 
         static void copyFields(object from, object to, Dictionary<Object, Object> map)
         {
-            if (from is Behaviour b) ((Behaviour)to).enabled = b.enabled;
             for (var ty = from.GetType(); ty != null && ty != typeof(Object) && ty != typeof(Component) && ty != typeof(Behaviour) && ty != typeof(MonoBehaviour) && ty != typeof(object); ty = ty.BaseType)
             {
                 bool engine = ty.Namespace?.StartsWith("UnityEngine") == true;
                 foreach (var f in ty.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (engine || ((f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsDefined(typeof(NonSerializedAttribute)) && !f.IsInitOnly))
+                    if (engine || (f.IsPublic && !f.IsInitOnly))
                     {
                         var v = remap(f.GetValue(from), map);
                         if (v != skip) f.SetValue(to, v);

@@ -7,10 +7,9 @@ using System.Text.Json;
 
 namespace UnityEngine
 {
-    [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
 
-    public enum KeyCode { None = 0, Backspace = 8, Return = 13, Escape = 27, Space = 32 }
+    public enum KeyCode { Escape = 27 }
     public enum SystemLanguage { Chinese = 6, English = 10, ChineseTraditional = 41 }
 
     public static class Time
@@ -22,7 +21,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) => Console.Out.WriteLine(message);
-        public static void LogWarning(object message) => Console.Error.WriteLine(message);
     }
 
     public static class Input
@@ -54,15 +52,7 @@ namespace UnityEngine
 
     public class Camera : Behaviour
     {
-        public static Camera main
-        {
-            get
-            {
-                var cams = Host.all.OfType<Camera>().Where(c => c.isActiveAndEnabled).ToList();
-                return cams.FirstOrDefault(c => c.tag == "MainCamera") ?? cams.FirstOrDefault()
-                    ?? new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
-            }
-        }
+        public static Camera main => Host.all.OfType<Camera>().FirstOrDefault(c => c.isActiveAndEnabled && c.tag == "MainCamera");
         public Vector3 ScreenToWorldPoint(Vector3 position) => position;
     }
 
@@ -76,18 +66,14 @@ namespace UnityEngine
         public int sortingOrder;
     }
     public class SpriteRenderer : Renderer { public Sprite sprite; public Color color = Color.white; }
-    public class LineRenderer : Renderer
-    {
-        Vector3[] points = new Vector3[0];
-        public void SetPositions(Vector3[] positions) => points = (Vector3[])positions.Clone();
-    }
+    public class LineRenderer : Renderer { }
 
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
         public float volume = 1;
         public void Play() { }
-        public void PlayOneShot(AudioClip clip, float volumeScale = 1) { }
+        public void PlayOneShot(AudioClip clip) { }
     }
 
     public class AnimationEvent
@@ -109,11 +95,11 @@ namespace UnityEngine
         float t;
         bool fresh;
         int plays;
-        public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity)
+        public void Play(string stateName)
         {
             current = clips.FirstOrDefault(c => c.name == stateName);
-            if (current == null) { Debug.LogWarning("Animator.Play: state '" + stateName + "' not found on " + name); return; }
-            t = normalizedTime > 0 ? normalizedTime * current.length : 0;
+            if (current == null) { Console.Error.WriteLine("Animator.Play: state '" + stateName + "' not found on " + name); return; }
+            t = 0;
             fresh = true;
             plays++;
         }
@@ -133,13 +119,13 @@ namespace UnityEngine
         }
     }
 
-    public class Collider2D : Behaviour { public Vector2 offset; }
+    public class Collider2D : Behaviour { }
     public class BoxCollider2D : Collider2D
     {
         public Vector2 size = Vector2.one;
         internal bool contains(Vector2 p)
         {
-            Vector3 c = transform.position + (Vector3)offset, s = transform.lossyScale;
+            Vector3 c = transform.position, s = transform.lossyScale;
             return Math.Abs(p.x - c.x) <= Math.Abs(size.x * s.x) / 2 && Math.Abs(p.y - c.y) <= Math.Abs(size.y * s.y) / 2;
         }
     }
@@ -150,10 +136,10 @@ namespace UnityEngine
     }
     public static class Physics2D
     {
-        public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance = float.PositiveInfinity, int layerMask = -5) =>
+        public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction) =>
             Host.all.OfType<BoxCollider2D>().Reverse().Where(b => b.isActiveAndEnabled && b.contains(origin))
                 .Select(b => new RaycastHit2D { collider = b }).ToArray();
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance = float.PositiveInfinity, int layerMask = -5) =>
+        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction) =>
             RaycastAll(origin, direction).FirstOrDefault();
     }
 
@@ -199,11 +185,10 @@ namespace UnityEngine
 
     public static class Resources
     {
-        public static T Load<T>(string path) where T : Object => Load(path) as T;
-        public static Object Load(string path)
+        public static T Load<T>(string path) where T : Object
         {
             var f = Path.Combine(Application.dataPath ?? "", "Resources", path + ".txt");
-            return File.Exists(f) ? new TextAsset(File.ReadAllText(f)) { name = Path.GetFileName(path) } : null;
+            return File.Exists(f) ? new TextAsset(File.ReadAllText(f)) { name = Path.GetFileName(path) } as T : null;
         }
     }
 

@@ -1,4 +1,4 @@
-// Stand-in for iTween: just the calls Paper Lotus makes, on the simulated clock (linear easing).
+// Stand-in for iTween: just the calls Paper Lotus makes, on the simulated clock (linear, easeOutQuad and easeOutBack easing).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -13,7 +13,7 @@ public class iTween : MonoBehaviour {
     Hashtable args;
     string tweenName;
     float wait, time, elapsed;
-    bool started, stopped;
+    bool begun, stopped;
     Vector3 from, to;
     float fromValue, toValue;
 
@@ -63,7 +63,7 @@ public class iTween : MonoBehaviour {
     }
 
     void begin() {
-        started = true;
+        begun = true;
         time = number("time", args, 1f);
         if (kind == Kind.Value) {
             fromValue = number("from", args, 0f);
@@ -88,11 +88,12 @@ public class iTween : MonoBehaviour {
                 return;
             }
         }
-        if (!started) {
+        if (!begun) {
             begin();
         }
         elapsed += Time.deltaTime;
-        float p = time <= 0f || elapsed >= time - 0.0001f ? 1f : elapsed / time;
+        bool done = time <= 0f || elapsed >= time - 0.0001f;
+        float p = done ? 1f : ease((args["easetype"] ?? args["easeType"]) as string, elapsed / time);
         if (kind == Kind.Value) {
             send("onupdate", fromValue + (toValue - fromValue) * p);
         } else {
@@ -104,10 +105,21 @@ public class iTween : MonoBehaviour {
             }
             send("onupdate", null);
         }
-        if (p >= 1f && !stopped) {
+        if (done && !stopped) {
             stop();
             send("oncomplete", args.Contains("oncompleteparams") ? args["oncompleteparams"] : null);
         }
+    }
+
+    static float ease(string type, float p) {
+        if (type == "easeOutQuad") {
+            return p * (2f - p);
+        }
+        if (type == "easeOutBack") {
+            p -= 1f;
+            return p * p * (2.70158f * p + 1.70158f) + 1f;
+        }
+        return p;
     }
 
     void send(string key, object value) {
