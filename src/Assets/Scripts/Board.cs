@@ -11,19 +11,12 @@ public class Board : GridPanel {
 	public Delegates.CommonCallBack onBoardBackFinish;
 	public int LayerOrderDefaultItem = 10;
 	public int LayerOrderItemInSelector = 20;
-	// how a ring added to an empty grid shows: Inner, or in back as deep as the rings back puts there
-	int emptyGridRing = 2;
 
 	void Awake() {
 		instance = this;
-		inputHelper.onTouchDown = onTouchDown;
 	}
 
-	void Update() {
-		inputHelper.touchInput();
-	}
-
-	void onTouchDown(Vector3 position) {
+	protected override void onTouchDown(Vector3 position) {
 		Grid grid = touchedGrid(position);
 		if (grid != null && onPlayBoardGridClickListener != null) {
 			onPlayBoardGridClickListener(grid.indexXInBoard, grid.indexYInBoard);
@@ -32,6 +25,11 @@ public class Board : GridPanel {
 
 	/// adds a ring outside the flower at x, y; null when it has three already.
 	public Item addTypeInGrid(ItemType type, int x, int y, bool isBack) {
+		return addTypeInGrid(type, x, y, isBack, 2);
+	}
+
+	// emptyGridRing: how a ring added to an empty grid shows (2 Inner); back puts it as deep as the rings it restores there
+	Item addTypeInGrid(ItemType type, int x, int y, bool isBack, int emptyGridRing) {
 		Grid grid = this.grid(x, y);
 		Item outer = grid.item;
 		if (outer != null && outer.getItemCount() >= 3) {
@@ -69,9 +67,8 @@ public class Board : GridPanel {
 			if (op.operationType == ItemOperation.ItemOperationType.Add) {
 				removeTypeInGrid(op.gridX, op.gridY, true);
 			} else if (op.operationType == ItemOperation.ItemOperationType.Remove) {
-				emptyGridRing = Mathf.Min(2, operations.GetRange(i, count - i).FindAll(o => o.gridX == op.gridX && o.gridY == op.gridY).Count - 1);
-				addTypeInGrid(op.type, op.gridX, op.gridY, true);
-				emptyGridRing = 2;
+				int ring = Mathf.Min(2, operations.GetRange(i, count - i).FindAll(o => o.gridX == op.gridX && o.gridY == op.gridY).Count - 1);
+				addTypeInGrid(op.type, op.gridX, op.gridY, true, ring);
 			}
 		}
 		if (onBoardBackFinish != null) {

@@ -3,13 +3,23 @@ using UnityEngine;
 /// <summary>
 /// what the pond (Board) and the tray (Selector) share: grids[row][col], grid (x, y) at local (x, -y) * gridSize.
 /// </summary>
-public class GridPanel : MonoBehaviour {
+public abstract class GridPanel : MonoBehaviour {
 	public GameObject[][] grids;
 	public int rowCount = 3;
 	public int colCount = 3;
 	public bool drawGridBg = true;
 	public float gridSize = 1f;
 	public InputHelper inputHelper = new InputHelper();
+
+	void Start() {
+		inputHelper.onTouchDown = onTouchDown;
+	}
+
+	void Update() {
+		inputHelper.touchInput();
+	}
+
+	protected abstract void onTouchDown(Vector3 position);
 
 	public void arrayGrid() {
 		if (grids != null) {

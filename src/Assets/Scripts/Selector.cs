@@ -22,14 +22,9 @@ public class Selector : GridPanel {
 
 	void Awake() {
 		instance = this;
-		inputHelper.onTouchDown = onTouchDown;
 	}
 
-	void Update() {
-		inputHelper.touchInput();
-	}
-
-	void onTouchDown(Vector3 position) {
+	protected override void onTouchDown(Vector3 position) {
 		Grid grid = touchedGrid(position);
 		if (!enableDrag || !jumpFinish || grid == null || grid.item == null) {
 			return;
@@ -51,10 +46,7 @@ public class Selector : GridPanel {
 			foreach (GameObject go in row) {
 				Grid grid = go.GetComponent<Grid>();
 				if (grid.item == null) {
-					Transform container = new GameObject("ItemContainer").transform;
-					container.SetParent(grid.transform);
-					container.localPosition = Vector3.zero;
-					grid.item = Item.createFlower(container, types, Board.instance.LayerOrderItemInSelector);
+					grid.item = Item.createFlower(grid.getItemContainer(), types, Board.instance.LayerOrderItemInSelector);
 					return grid.item;
 				}
 			}
@@ -68,7 +60,7 @@ public class Selector : GridPanel {
 			Grid grid = this.grid(i % colCount, i / colCount);
 			if (grid.item != null) {
 				int count = grid.item.getItemCount();
-				Destroy(grid.item.transform.parent.gameObject);
+				grid.deleteItemContainer();
 				grid.item = null;
 				return count;
 			}

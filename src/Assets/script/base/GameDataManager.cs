@@ -19,22 +19,22 @@ public class GameDataManager {
         return CustomPlayerPrefs.GetInt("level_finish_" + levelKey(mode, level), 0) == 1;
     }
 
-    public bool isNextLevel(Map.GameMode mode, int level) {
+    // 0 when every level of the mode is finished
+    private int firstUnfinishedLevel(Map.GameMode mode) {
         for (int i = 1; i <= LEVELS_PER_MODE; i++) {
             if (!isLevelFinish(mode, i)) {
-                return i == level;
+                return i;
             }
         }
-        return false;
+        return 0;
+    }
+
+    public bool isNextLevel(Map.GameMode mode, int level) {
+        return level > 0 && firstUnfinishedLevel(mode) == level;
     }
 
     public bool isGameModeFinish(Map.GameMode mode) {
-        for (int i = 1; i <= LEVELS_PER_MODE; i++) {
-            if (!isLevelFinish(mode, i)) {
-                return false;
-            }
-        }
-        return true;
+        return firstUnfinishedLevel(mode) == 0;
     }
 
     public bool isAllLevelFinish() {
