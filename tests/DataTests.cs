@@ -212,7 +212,7 @@ public class DataTests : GameTest {
 		data.addHint(2);
 		run("press HintDialog useHint", "wait 0.6");
 		Assert.Equal(1, data.getHintCount());
-		Assert.False(on("HintDialogBg"));
+		Assert.False(on("HintDialog"));
 	}
 
 	[Fact]
@@ -240,6 +240,8 @@ public class DataTests : GameTest {
 		Assert.Equal(1, data.getLevelValidHintCount(M.easy, 2));
 		Assert.Equal(0, data.getLevelValidHintCount(M.easy, 3));
 		Assert.True(GameContrlloer.instance.isThisHintValid(1) && !GameContrlloer.instance.isThisHintValid(2));
+		run("press GameUI onHintBtnClick", "wait 0.3");
+		Assert.True(on("HintRest"));
 	}
 
 	[Fact]

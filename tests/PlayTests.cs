@@ -188,10 +188,18 @@ public class PlayTests : GameTest {
 
 	[Fact]
 	public void easyLevelsOneToThreeStartTheirGuides() {
+		System.IO.TextWriter stderr = System.Console.Error, errors = new System.IO.StringWriter();
+		System.Console.SetError(errors);
 		start(M.easy, 1);
 		Assert.True(gc.guide.level1Lines.gameObject.activeSelf);
-		run("down " + xy(at(tray, 0, 0).transform.position), "up " + xy(at(tray, 0, 0).transform.position), "wait 1");
+		string tap = xy(at(tray, 0, 0).transform.position);
+		run("down " + tap, "up " + tap, "wait 1");
 		Assert.False(gc.guide.level1Lines.gameObject.activeSelf);
+		run("down " + tap, "up " + tap, "wait 1");
+		playNextStep();
+		run("wait 2");
+		System.Console.SetError(stderr);
+		Assert.Equal("", errors.ToString());
 		start(M.easy, 2);
 		Assert.True(gc.guide.level2Lines.gameObject.activeSelf);
 		start(M.easy, 3);

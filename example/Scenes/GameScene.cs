@@ -86,9 +86,11 @@ public static class GameSceneBuilder {
 		c.askNewWordEles = fades(t, "AskNewWordDialog", "AskNewWordText", "AskNewWordAdsBtn", "AskNewWordCancelBtn");
 		c.shopObj = Prefabs.store(ui).gameObject;
 
-		HintDialogUI h = Build.add<HintDialogUI>(Build.obj("HintDialog", ui));
+		FadeAni bg = Build.fade("HintDialog", ui);
+		HintDialogUI h = Build.add<HintDialogUI>(bg.gameObject);
 		c.hintDialogUI = h;
-		h.hintDialogEle = fades(h.transform, "HintDialogBg", "HintUseBtn", "HintAdsBtn", "HintCloseBtn");
+		h.hintDialogEle = fades(h.transform, "HintUseBtn", "HintAdsBtn", "HintCloseBtn");
+		h.hintDialogEle.Insert(0, bg);
 		h.gameHintRest = Build.text("HintRest", h.hintDialogEle[0].transform);
 		h.adsInfo = Build.text("HintAdsInfo", h.hintDialogEle[2].transform);
 		h.useBtnBg = h.hintDialogEle[1].GetComponent<Image>();

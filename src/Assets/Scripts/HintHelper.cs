@@ -90,7 +90,7 @@ public class HintHelper : MonoBehaviour {
 		iTween.ScaleTo (tr, ht);
 	}
 	public void loopOriHintAni(Item item){
-		if (hintFinish) {
+		if (hintFinish || item == null) {
 			return;
 		}
 		hintOriPositionAni (item);

@@ -6,6 +6,7 @@ public class LineAni : MonoBehaviour {
 	public List<FadeAni> lines = new List<FadeAni> ();
 
 	public void hideLines () {
+		if (!gameObject.activeInHierarchy) return;
 		foreach (FadeAni line in lines) {
 			line.fadeout (false);
 		}
