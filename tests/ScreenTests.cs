@@ -197,6 +197,7 @@ public class ScreenTests : GameTest {
 		Assert.True(m.settingsObj.GetComponent<Settings>().settingEles[0].objVisiable);
 		run("press MainUIController shop", "wait 1");
 		Assert.True(m.shopObj.GetComponent<Store>().storeEles[0].objVisiable);
+		Assert.Equal("$0.99", comp<Text>("Price1").text);
 		PlatformInterfaces.instance.achievement("ACHIEVEMENT_ID_PAPER_BOAT_2");
 		TextWriter stdout = Console.Out, o = new StringWriter();
 		Console.SetOut(o);
@@ -234,15 +235,19 @@ public class ScreenTests : GameTest {
 	}
 
 	[Fact]
-	public void remoteUpdateCachesPerLevelAdChances() {
+	public void remoteSettingsArriveOnceAStartAndCachePerLevelAdChances() {
+		string file = Path.Combine(Application.persistentDataPath, "RemoteSettings.txt");
+		File.WriteAllText(file, "AdsLevelM2L7=30\n");
 		Host.loadScene("levels");
 		run("wait 0.1");
-		RemoteSettings.set("AdsLevelM2L7", 30);
-		RemoteSettings.ForceUpdate();
 		Assert.Equal(30, RemoteConfig.instance.getLevelAdsChance(Map.GameMode.common, 7));
 		Assert.Equal(-1, RemoteConfig.instance.getLevelAdsChance(Map.GameMode.easy, 7));
-		RemoteSettings.set("AdsLevelM2L7", 100);
-		RemoteSettings.ForceUpdate();
+		File.WriteAllText(file, "AdsLevelM2L7=100\n");
+		run("wait 0.1");
+		Assert.Equal(30, RemoteConfig.instance.getLevelAdsChance(Map.GameMode.common, 7));
+		restart();
+		Host.loadScene("levels");
+		run("wait 0.1");
 		Assert.Equal(-1, RemoteConfig.instance.getLevelAdsChance(Map.GameMode.common, 7));
 	}
 

@@ -264,6 +264,7 @@ namespace UnityEngine
         {
             frame++;
             Input.next();
+            RemoteSettings.arrive();
             foreach (var mb in behaviours())
                 if (!mb.started && mb.awake && mb.isActiveAndEnabled && !mb.destroyed)
                 {

@@ -192,15 +192,27 @@ namespace UnityEngine
         }
     }
 
+    // Unity's remote settings arrive once a start: here, on the first frame after a handler subscribes, from
+    // RemoteSettings.txt (one key=value a line) beside the saved data, which stands in for the settings server.
     public static class RemoteSettings
     {
         public delegate void UpdatedEventHandler();
-        public static event UpdatedEventHandler Updated;
-        internal static readonly Dictionary<string, string> values = new Dictionary<string, string>();
-        public static void set(string key, object value) => values[key] = Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture);
+        static UpdatedEventHandler handlers;
+        static bool pending, arrived;
+        public static event UpdatedEventHandler Updated { add { handlers += value; pending = !arrived; } remove { handlers -= value; } }
+        static readonly Dictionary<string, string> values = new Dictionary<string, string>();
         public static string GetString(string key, string defaultValue = "") => values.TryGetValue(key, out var v) ? v : defaultValue;
         public static int GetInt(string key, int defaultValue = 0) => values.TryGetValue(key, out var v) && int.TryParse(v, out var i) ? i : defaultValue;
-        public static void ForceUpdate() => Updated?.Invoke();
-        internal static void reset() { values.Clear(); Updated = null; }
+        internal static void arrive()
+        {
+            if (!pending) return;
+            pending = false; arrived = true;
+            var f = Path.Combine(Application.persistentDataPath ?? "", "RemoteSettings.txt");
+            if (File.Exists(f))
+                foreach (var line in File.ReadAllLines(f))
+                    if (line.IndexOf('=') is int i && i > 0) values[line.Substring(0, i).Trim()] = line.Substring(i + 1).Trim();
+            handlers?.Invoke();
+        }
+        internal static void reset() { values.Clear(); handlers = null; pending = arrived = false; }
     }
 }

@@ -114,12 +114,13 @@ public class GameDataManager {
     }
 
     public string getIAPPrice(string iapId) {
-        return CustomPlayerPrefs.GetString("iap_price_" + iapId, "");
+        int i = Array.IndexOf(IAP_IDS, iapId);
+        return CustomPlayerPrefs.GetString("iap_price_" + iapId, i < 0 ? "" : IAP_DEFAULT_PRICES[i]);
     }
 
     public void initIAPPrice() {
         for (int i = 0; i < IAP_IDS.Length; i++) {
-            if (getIAPPrice(IAP_IDS[i]) == "") {
+            if (CustomPlayerPrefs.GetString("iap_price_" + IAP_IDS[i], "") == "") {
                 CustomPlayerPrefs.SetString("iap_price_" + IAP_IDS[i], IAP_DEFAULT_PRICES[i]);
             }
         }
