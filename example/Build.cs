@@ -79,6 +79,8 @@ public static class Build {
 	public static Canvas canvas(string name) {
 		GameObject go = obj(name);
 		go.AddComponent<RectTransform>().sizeDelta = new Vector2(720, 1280);
+		// its 720 units span the screen: 8 world units, one page of the levels map
+		go.transform.localScale = Vector3.one * (8f / 720);
 		return go.AddComponent<Canvas>();
 	}
 }

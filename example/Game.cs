@@ -103,7 +103,7 @@ public static class Game {
 				if (go == null) {
 					Console.WriteLine("no active object " + w[1]);
 				} else {
-					show(go.transform, 0);
+					show(go.transform, 0, true);
 				}
 			} else {
 				foreach (GameObject root in Host.roots()) {
@@ -142,9 +142,10 @@ public static class Game {
 		Console.WriteLine("no method " + method + " on " + objectName);
 	}
 
-	static void show(Transform t, int depth) {
+	static void show(Transform t, int depth, bool at = false) {
 		Text text = t.GetComponent<Text>();
-		Console.WriteLine(new string(' ', depth * 2) + t.name + (text != null ? ": " + text.text : ""));
+		Console.WriteLine(new string(' ', depth * 2) + t.name + (text != null ? ": " + text.text : "")
+			+ (at ? string.Format(CultureInfo.InvariantCulture, " at ({0:0.##}, {1:0.##})", t.position.x, t.position.y) : ""));
 		for (int i = 0; i < t.childCount; i++) {
 			if (t.GetChild(i).gameObject.activeSelf) {
 				show(t.GetChild(i), depth + 1);

@@ -188,6 +188,29 @@ public class ScreenTests : GameTest {
 	}
 
 	[Fact]
+	public void versePageIsPagedByADragAndSnapsToTheNearestPage() {
+		NewLevelUIController.isFirstEnter = false;
+		Host.loadScene("levels");
+		run("wait 1", "press VerseUI setUIVisiable True", "wait 1.5");
+		VerseUI v = comp<VerseUI>("VerseUI");
+		Assert.True(v.gesture.activeSelf);
+		string[] left = { "down 2 0", "move 0 0", "move -3 0", "move -6 0", "up -6 0", "wait 1" };
+		run(left);
+		Assert.Equal(1, v.scrollView.centerIndex);
+		Assert.Equal(0, v.verseWordsBox2.transform.position.x, 3);
+		Assert.False(v.gesture.activeSelf);
+		run(left);
+		run("down 0 0", "move -0.1 0", "up -0.1 0", "wait 1", "down 0 0", "move 3 0", "up 3 0", "wait 1");
+		Assert.Equal(2, v.scrollView.centerIndex);
+		Assert.Equal(0, v.verseWordsBox3.transform.position.x, 3);
+		run("down -6 0", "move 2 0", "up 2 0", "wait 1");
+		Assert.Equal(1, v.scrollView.centerIndex);
+		Assert.Equal(0, Camera.main.transform.position.x);
+		run("press VerseUI setUIVisiable False", "wait 1");
+		Assert.Null(GameObject.Find("VerseScrollView"));
+	}
+
+	[Fact]
 	public void mainMenuIntroSettingsShopAchievementsAndBegin() {
 		Host.loadScene("main");
 		run("wait 11");

@@ -68,7 +68,8 @@ public static class LevelsSceneBuilder {
 
 		VerseUI v = Build.add<VerseUI>(Build.obj("VerseUI", ui));
 		v.verseUIEles = new List<FadeAni> { Build.fade("VerseBg", v.transform), Build.fade("VerseCloseBtn", v.transform) };
-		v.scrollView = Build.add<OnCenterScrollView>(Build.obj("VerseScrollView", v.transform));
+		v.scrollView = Build.add<OnCenterScrollView>(Build.obj("VerseScrollView", v.verseUIEles[0].transform));
+		v.scrollView.onValueChanged = v.onScrollVerseUIMove;
 		v.scrollView.content = Build.obj("VerseContent", v.scrollView.transform).transform;
 		GameObject[] boxes = new GameObject[3], btns = new GameObject[3], explains = new GameObject[3];
 		List<FadeAni>[] words = new List<FadeAni>[3];
