@@ -197,22 +197,21 @@ namespace UnityEngine
     public static class RemoteSettings
     {
         public delegate void UpdatedEventHandler();
-        static UpdatedEventHandler handlers;
-        static bool pending, arrived;
-        public static event UpdatedEventHandler Updated { add { handlers += value; pending = !arrived; } remove { handlers -= value; } }
+        public static event UpdatedEventHandler Updated;
+        static bool arrived;
         static readonly Dictionary<string, string> values = new Dictionary<string, string>();
         public static string GetString(string key, string defaultValue = "") => values.TryGetValue(key, out var v) ? v : defaultValue;
         public static int GetInt(string key, int defaultValue = 0) => values.TryGetValue(key, out var v) && int.TryParse(v, out var i) ? i : defaultValue;
         internal static void arrive()
         {
-            if (!pending) return;
-            pending = false; arrived = true;
+            if (arrived || Updated == null) return;
+            arrived = true;
             var f = Path.Combine(Application.persistentDataPath ?? "", "RemoteSettings.txt");
             if (File.Exists(f))
                 foreach (var line in File.ReadAllLines(f))
                     if (line.IndexOf('=') is int i && i > 0) values[line.Substring(0, i).Trim()] = line.Substring(i + 1).Trim();
-            handlers?.Invoke();
+            Updated();
         }
-        internal static void reset() { values.Clear(); handlers = null; pending = arrived = false; }
+        internal static void reset() { values.Clear(); Updated = null; arrived = false; }
     }
 }
