@@ -137,12 +137,20 @@ public class DataTests : GameTest {
 		Assert.False(GameConfig.isMusciValid || GameConfig.isSoundValid);
 		Assert.Equal(0, GlobalAudio.instance.gameMusicPlayer.volume);
 		Assert.Equal("Turn on the music", text("MusicText"));
+		GlobalAudio.instance.beginReplaceGameMusic(GlobalAudio.instance.playGameMusic);
+		run("wait 4.5");
+		Assert.Same(GlobalAudio.instance.playGameMusic, GlobalAudio.instance.gameMusicPlayer.clip);
+		Assert.Equal(0, GlobalAudio.instance.gameMusicPlayer.volume);
 	}
 
 	[Fact]
 	public void languageSwitchRewritesSettingsAndStoreAtOnce() {
+		Application.systemLanguage = SystemLanguage.ChineseSimplified;
 		levels();
-		run("press Settings show", "press Settings changeLanguage chinese");
+		run("press Settings show");
+		LanguageSupport.instance.changeLanguage();
+		Assert.Equal("设置", text("SettingTitle"));
+		run("press Settings changeLanguage chinese");
 		Assert.Equal("设置", text("SettingTitle"));
 		Assert.Equal("关闭音乐", text("MusicText"));
 		Assert.Equal("礼包", GameObject.Find("Store").GetComponent<Store>().title.text);
@@ -249,6 +257,8 @@ public class DataTests : GameTest {
 		game();
 		run("press GameUI back");
 		Assert.Equal("Nothing to undo", text("ToastText"));
+		run("press GameUI setAskReplayDialog true", "press GameUI setAskReplayDialog false", "wait 0.6");
+		Assert.True(on("ToastText") && !on("BlackDialogBg"));
 		GameContrlloer.instance.userOperationInfos.Push(new GameContrlloer.UserOperationInfo());
 		run("press GameUI back");
 		Assert.Equal("No video available now", text("BackDialogText"));
@@ -256,6 +266,8 @@ public class DataTests : GameTest {
 		GameConfig.androidReleasePlatform = GameConfig.AndroidReleasePlatform.Chinese;
 		run("press GameUI back");
 		Assert.Equal("剩余0个回退", text("BackNewDialogText"));
+		run("key Escape", "wait 0.3", "key Escape", "wait 0.6");
+		Assert.True(on("BackNewDialog") && on("BlackDialogBg"));
 		run("press GameUI useBackInBackNewDialog", "wait 0.6");
 		Assert.True(on("StorePanel"));
 	}

@@ -79,6 +79,9 @@ public class PlayTests : GameTest {
 		start(". ./. .", "0 0 A", "1 1 B");
 		Grid a = trayOf(0), b = trayOf(1);
 		Item ia = a.item, ib = b.item;
+		run("down " + xy(a.transform.position + new Vector3(0, 1, 0)), "move 0 0", "up 0 0");
+		settle();
+		Assert.Same(ia, a.item);
 		drag(a, at(board, 0, 0));
 		Assert.Same(ia, at(board, 0, 0).item);
 		Assert.Null(a.item);

@@ -93,6 +93,31 @@ public class ScreenTests : GameTest {
 	}
 
 	[Fact]
+	public void eachWeatherClearsTheOneBeforeAndItsThunder() {
+		Host.loadScene("levels");
+		run("wait 5.5");
+		WeatherController w = NewLevelUIController.instance.weatherController;
+		WeatherController.setWether(WeatherController.WeatherType.RainL);
+		run("down 0 0", "up 0 0", "wait 0.5");
+		WeatherController.setWether(WeatherController.WeatherType.RainS);
+		run("press Weather weather", "wait 0.5");
+		Assert.True(w.rainS.activeSelf && !w.rainL.activeSelf && w.raining);
+		WeatherController.setWether(WeatherController.WeatherType.Fog);
+		run("press Weather weather");
+		Assert.True(w.fog.activeSelf && !w.rainS.activeSelf && !w.raining);
+		float light = 0;
+		for (int i = 0; i < 1200; i++) {
+			Host.runFrames(1);
+			light = Math.Max(light, w.light.intensity);
+		}
+		Assert.True(light < 1);
+		WeatherController.setWether(WeatherController.WeatherType.Sun);
+		run("press Weather weather", "wait 1.5");
+		Assert.False(w.fog.activeSelf);
+		Assert.Equal(0.8f, w.light.intensity, 3);
+	}
+
+	[Fact]
 	public void aModeOpensItsLevelsAndALevelOpensTheGame() {
 		finish(Map.GameMode.easy, 20);
 		finish(Map.GameMode.common, 2);
@@ -260,9 +285,12 @@ public class ScreenTests : GameTest {
 	[Fact]
 	public void remoteSettingsArriveOnceAStartAndCachePerLevelAdChances() {
 		string file = Path.Combine(Application.persistentDataPath, "RemoteSettings.txt");
-		File.WriteAllText(file, "AdsLevelM2L7=30\n");
+		File.WriteAllText(file, "AdsLevelM2L7=30\nMapDataV1M1L2=remote-map\n");
 		Host.loadScene("levels");
 		run("wait 0.1");
+		RemoteConfig.instance.initMapData(Map.GameMode.easy, 2);
+		Assert.Equal("remote-map", RemoteConfig.instance.getMapData(Map.GameMode.easy, 2));
+		Assert.Null(RemoteConfig.instance.getMapData(Map.GameMode.easy, 1));
 		Assert.Equal(30, RemoteConfig.instance.getLevelAdsChance(Map.GameMode.common, 7));
 		Assert.Equal(-1, RemoteConfig.instance.getLevelAdsChance(Map.GameMode.easy, 7));
 		File.WriteAllText(file, "AdsLevelM2L7=100\n");

@@ -55,7 +55,7 @@ public class RemoteConfig : MonoBehaviour {
 
     public string getMapData(Map.GameMode mode, int level) {
         string key = "MapDataV" + 1 + getLevelKey(mode, level);
-        return CustomPlayerPrefs.GetString(key, null);
+        return CustomPlayerPrefs.GetString(CACHE_PRE + key, null);
     }
 
     public string getLevelKey(Map.GameMode mode, int level) {

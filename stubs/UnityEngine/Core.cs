@@ -140,6 +140,7 @@ namespace UnityEngine
             c.step();
             return c;
         }
+        public void StopCoroutine(Coroutine routine) => routine.done = true;
     }
 
     public class Transform : Component, IEnumerable

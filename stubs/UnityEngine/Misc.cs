@@ -10,7 +10,7 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
 
     public enum KeyCode { Escape = 27 }
-    public enum SystemLanguage { Chinese = 6, English = 10, ChineseTraditional = 41 }
+    public enum SystemLanguage { Chinese = 6, English = 10, ChineseSimplified = 40, ChineseTraditional = 41 }
 
     public static class Time
     {
@@ -123,10 +123,18 @@ namespace UnityEngine
     public class BoxCollider2D : Collider2D
     {
         public Vector2 size = Vector2.one;
-        internal bool contains(Vector2 p)
+        // how far along d the ray from p first meets the box: 0 from inside, -1 when it misses
+        internal float hit(Vector2 p, Vector2 d)
         {
             Vector3 c = transform.position, s = transform.lossyScale;
-            return Math.Abs(p.x - c.x) <= Math.Abs(size.x * s.x) / 2 && Math.Abs(p.y - c.y) <= Math.Abs(size.y * s.y) / 2;
+            float near = 0, far = float.PositiveInfinity;
+            foreach (var (o, dir, half) in new[] { (p.x - c.x, d.x, Math.Abs(size.x * s.x) / 2), (p.y - c.y, d.y, Math.Abs(size.y * s.y) / 2) })
+            {
+                if (dir == 0) { if (Math.Abs(o) > half) return -1; continue; }
+                float t1 = (-half - o) / dir, t2 = (half - o) / dir;
+                near = Math.Max(near, Math.Min(t1, t2)); far = Math.Min(far, Math.Max(t1, t2));
+            }
+            return near <= far ? near : -1;
         }
     }
     public struct RaycastHit2D
@@ -136,9 +144,10 @@ namespace UnityEngine
     }
     public static class Physics2D
     {
+        // a ray of unlimited length from origin along direction, nearest first; with a zero direction, the boxes at origin
         public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction) =>
-            Host.all.OfType<BoxCollider2D>().Reverse().Where(b => b.isActiveAndEnabled && b.contains(origin))
-                .Select(b => new RaycastHit2D { collider = b }).ToArray();
+            Host.all.OfType<BoxCollider2D>().Reverse().Where(b => b.isActiveAndEnabled).Select(b => (b, at: b.hit(origin, direction)))
+                .Where(h => h.at >= 0).OrderBy(h => h.at).Select(h => new RaycastHit2D { collider = h.b }).ToArray();
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction) =>
             RaycastAll(origin, direction).FirstOrDefault();
     }

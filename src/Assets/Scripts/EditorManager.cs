@@ -554,7 +554,7 @@ public class EditorManager : MonoBehaviour {
 			return;
 		}
 		Selector.instance.selectGameObject.transform.position = position + Selector.instance.selectGameObjectOffset; 
-		RaycastHit2D hit = Physics2D.Raycast (Selector.instance.selectGameObject.transform.position, Selector.instance.selectGameObject.transform.position);
+		RaycastHit2D hit = Physics2D.Raycast (Selector.instance.selectGameObject.transform.position, Vector2.zero);
 		if(hit.collider != null) {
 			Grid grid = hit.collider.GetComponent<Grid>();
 			if (grid != null && grid.type == Grid.GridType.PlayBoard) {

@@ -437,7 +437,7 @@ public class GameContrlloer : MonoBehaviour {
         Transform parent = Selector.instance.selectGameObject.transform.parent;
         parent.position = position + Selector.instance.selectGameObjectOffset;
 
-        RaycastHit2D hit = Physics2D.Raycast(Selector.instance.selectGameObject.transform.position, Selector.instance.selectGameObject.transform.position);
+        RaycastHit2D hit = Physics2D.Raycast(Selector.instance.selectGameObject.transform.position, Vector2.zero);
         if (hit.collider != null) {
             Grid grid = (hit.collider).GetComponent<Grid>();
             if (grid != null && grid.type == Grid.GridType.worked && grid.item == null) {

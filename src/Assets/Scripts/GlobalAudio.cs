@@ -141,7 +141,9 @@ public class GlobalAudio : MonoBehaviour
 	{
 		yield return new WaitForSeconds (2f);
 		gameMusicPlayer.clip = targetClip;
-		commonVolume ();
+		if (GameConfig.isMusciValid) {
+			commonVolume ();
+		}
 		gameMusicPlayer.Play ();
 	}
 	#endregion

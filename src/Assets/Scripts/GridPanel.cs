@@ -76,7 +76,7 @@ public abstract class GridPanel : MonoBehaviour {
 	}
 
 	protected Grid touchedGrid(Vector3 position) {
-		RaycastHit2D hit = Physics2D.Raycast(position, position);
+		RaycastHit2D hit = Physics2D.Raycast(position, Vector2.zero);
 		Grid grid = hit.collider == null ? null : hit.collider.GetComponent<Grid>();
 		return grid != null && grid.transform.parent == transform ? grid : null;
 	}

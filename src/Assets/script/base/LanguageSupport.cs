@@ -21,6 +21,9 @@ public class LanguageSupport {
         if (system == SystemLanguage.Chinese || system == SystemLanguage.ChineseTraditional) {
             return system;
         }
+        if (system == SystemLanguage.ChineseSimplified) {
+            return SystemLanguage.Chinese;
+        }
         return SystemLanguage.English;
     }
 

@@ -32,6 +32,8 @@ public class WeatherController : MonoBehaviour {
 
     private static WeatherType weatherType;
 
+    private Coroutine thunder;
+
 
     // Use this for initialization
     void Start () {
@@ -122,11 +124,14 @@ public class WeatherController : MonoBehaviour {
     void startSun()
     {
         GlobalAudio.instance.weatherSoundPlayer.clip = null;
+        stopWeather();
+        normalLight();
     }
 
     void startFog()
     {
         GlobalAudio.instance.weatherSoundPlayer.clip = null;
+        stopWeather();
 
         fog.SetActive(true);
 
@@ -135,7 +140,8 @@ public class WeatherController : MonoBehaviour {
 
     void startRain(WeatherType type)
     {
-        StartCoroutine(thunderSound());
+        stopWeather();
+        thunder = StartCoroutine(thunderSound());
         raining = true;
         darkLight();
 
@@ -166,6 +172,20 @@ public class WeatherController : MonoBehaviour {
                 }
                 break;
         }
+    }
+
+    // the weather before: its rain or fog, and its thunder
+    void stopWeather()
+    {
+        if (thunder != null)
+        {
+            StopCoroutine(thunder);
+        }
+        raining = false;
+        rainS.SetActive(false);
+        rainM.SetActive(false);
+        rainL.SetActive(false);
+        fog.SetActive(false);
     }
 
     public IEnumerator thunderSound()

@@ -401,7 +401,7 @@ public class GameUIController : MonoBehaviour {
             }
         } else {
             if (this.failUIEle [0].objVisiable || this.backDialogUIEle [0].objVisiable || 
-                this.toastUIEle[0].objVisiable || this.askQuiteEle[0].objVisiable || 
+                this.backNewDialogUIEle[0].objVisiable || this.askQuiteEle[0].objVisiable || 
                 this.askReplayEle[0].objVisiable || this.hintDialogUI.hintDialogEle[0].objVisiable) {
                 return;
             }
