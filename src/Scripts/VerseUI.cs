@@ -137,6 +137,9 @@ public class VerseUI : MonoBehaviour {
 
     private IEnumerator gestureControlDelay(float time) {
         yield return new WaitForSeconds(time);
+        if (!verseUIEles[0].objVisiable) {
+            yield break;
+        }
         gesture.SetActive(true);
         gesture.GetComponent<FadeAni>().fadein();
         gesture.GetComponent<SkeletonGraphic>().AnimationState.SetAnimation(0, "animation", true);

@@ -54,6 +54,7 @@ public class HintHelper : MonoBehaviour {
 		foreach (GameObject obj in hintContainer) {
 			Destroy (obj);
 		}
+		hintContainer.Clear ();
 	}
 	public void stopItweenAni(string aniName){
 		try{

@@ -62,7 +62,7 @@ public class OnCenterScrollView : MonoBehaviour {
 		p.x = Mathf.Clamp (x, -last, -first);
 		content.localPosition = p;
 		if (onValueChanged != null) {
-			onValueChanged (new Vector2 ((-p.x - first) / (last - first), 0));
+			onValueChanged (new Vector2 (last == first ? 0 : (-p.x - first) / (last - first), 0));
 		}
 	}
 }

@@ -86,7 +86,7 @@ public class PaperBoatController : MonoBehaviour {
 	}
 
 	public void onUserTouchDown(Vector3 position){
-		RaycastHit2D[] hits = Physics2D.RaycastAll(position, position);
+		RaycastHit2D[] hits = Physics2D.RaycastAll(position, Vector2.zero);
 		foreach(RaycastHit2D hit in hits){
 			if(hit.collider != null){
 				string tag = hit.collider.tag;
@@ -342,8 +342,8 @@ public class PaperBoatController : MonoBehaviour {
 		float targetXInSceen = minX;
 		float targetYInFactor = OriyOutSceen + (targetXInSceen - OrixOutSceen) / boatDirections [0].x * boatDirections [0].y;
 		Vector3 pos = paperBoat.transform.position;
-		pos.y = targetXInSceen;
-		pos.x = targetYInFactor;
+		pos.x = targetXInSceen;
+		pos.y = targetYInFactor;
 		paperBoat.transform.position = pos;
 
 		pos.x = OrixOutSceen;

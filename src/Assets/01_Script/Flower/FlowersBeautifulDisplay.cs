@@ -75,6 +75,9 @@ public class FlowersBeautifulDisplay : MonoBehaviour {
 
 	public IEnumerator flowerBreathWaterRipple(float time,GameObject flowerObj){
 		yield return new WaitForSeconds (time);
+		if (flowerObj == null) {
+			yield break;
+		}
 		GameObject obj = Instantiate (waterRipplePrefs, flowerObj.transform.position, Quaternion.identity) as GameObject;
 		obj.SetActive (true);
 	}

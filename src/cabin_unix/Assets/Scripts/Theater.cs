@@ -198,7 +198,7 @@ public class Theater : MonoBehaviour
 
     public void playCollectionTheater2(GameScene env)
     {
-        skipBtn.fadein(false);
+        skipBtn.fadeout(false);
         theaterEnv = env;
         theaterType = TheaterType.CollectionTheater2;
         fullScreen(playCollectionTheater2Clip1);
@@ -210,7 +210,7 @@ public class Theater : MonoBehaviour
 
     public void playCollectionTheater3(GameScene env)
     {
-        skipBtn.fadein(false);
+        skipBtn.fadeout(false);
         theaterEnv = env;
         theaterType = TheaterType.CollectionTheater3;
         fullScreen(playCollectionTheater3Clip1);
@@ -358,7 +358,10 @@ public class Theater : MonoBehaviour
     public IEnumerator RunOnTheaterFinishDelay(float time)
     {
         yield return new WaitForSeconds(time);
-        onTheaterFinishDelegate.Invoke();
+        if (onTheaterFinishDelegate != null)
+        {
+            onTheaterFinishDelegate.Invoke();
+        }
         onTheaterFinishDelegate = null;
     }
 
