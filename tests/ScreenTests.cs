@@ -32,6 +32,16 @@ public class ScreenTests : GameTest {
 		}
 	}
 
+	// the brightest the weather's light gets over the next frames: above 1 only in a thunder flash
+	static float brightestLight(WeatherController w, int frames) {
+		float light = 0;
+		for (int i = 0; i < frames; i++) {
+			Host.runFrames(1);
+			light = Math.Max(light, w.light.intensity);
+		}
+		return light;
+	}
+
 	static void game(Map.GameMode mode, int level) {
 		GameData.instance.mode = mode;
 		GameData.instance.level = level;
@@ -74,11 +84,7 @@ public class ScreenTests : GameTest {
 		run("down 0 0", "up 0 0");
 		Assert.False(c.tapToStartEles[0].objVisiable);
 		WeatherController w = c.weatherController;
-		float light = 0;
-		for (int i = 0; i < 600; i++) {
-			Host.runFrames(1);
-			light = Math.Max(light, w.light.intensity);
-		}
+		float light = brightestLight(w, 600);
 		Assert.Equal(weather == WeatherController.WeatherType.RainM, w.rainM.activeSelf && light > 1);
 		Assert.Equal(weather == WeatherController.WeatherType.Fog, w.fog.activeSelf);
 		Assert.Equal(weather == WeatherController.WeatherType.RainM ? GlobalAudio.instance.rainSoundM : null, GlobalAudio.instance.weatherSoundPlayer.clip);
@@ -105,12 +111,7 @@ public class ScreenTests : GameTest {
 		WeatherController.setWether(WeatherController.WeatherType.Fog);
 		run("press Weather weather");
 		Assert.True(w.fog.activeSelf && !w.rainS.activeSelf && !w.raining);
-		float light = 0;
-		for (int i = 0; i < 1200; i++) {
-			Host.runFrames(1);
-			light = Math.Max(light, w.light.intensity);
-		}
-		Assert.True(light < 1);
+		Assert.True(brightestLight(w, 1200) < 1);
 		WeatherController.setWether(WeatherController.WeatherType.Sun);
 		run("press Weather weather", "wait 1.5");
 		Assert.False(w.fog.activeSelf);
