@@ -374,7 +374,7 @@ public class EditorManager : MonoBehaviour {
 							if (!checkHelper.Contains (grid)) {
 								checkHelper.Add (grid);
 								findIt = true;
-								GameObject hint = Instantiate (hintPrefs, grid.transform.position, Quaternion.identity) as GameObject;
+								GameObject hint = Instantiate (hintPrefs, grid.transform.position, Quaternion.identity);
 								hint.SetActive (true);
 								Destroy (hint,1);
 							}

@@ -39,7 +39,7 @@ public class Item : MonoBehaviour {
 		item.type = type;
 		item.innerItem = inner;
 		item.ring = ring;
-		GameObject flower = Instantiate(FlowerAniResRef.instance.flowerPrefs, container.position, Quaternion.identity) as GameObject;
+		GameObject flower = Instantiate(FlowerAniResRef.instance.flowerPrefs, container.position, Quaternion.identity);
 		flower.transform.SetParent(go.transform);
 		flower.transform.localPosition = Vector3.zero;
 		flower.SetActive(true);

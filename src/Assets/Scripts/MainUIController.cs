@@ -106,7 +106,7 @@ public class MainUIController : MonoBehaviour
 
 	public void initGlobalAudio(){
 		if (GlobalAudio.instance == null) {
-			GameObject ga = Instantiate (globalAudio, Vector3.zero, Quaternion.identity) as GameObject;
+			GameObject ga = Instantiate (globalAudio, Vector3.zero, Quaternion.identity);
 			ga.name = "GlobalAudio";
 		}
 	}

@@ -230,16 +230,16 @@ public class Theater : MonoBehaviour
 		}
 		Vector2 initSize = new Vector2(720,1280);
 		Vector2 newSize = fatherTransform.GetComponent<RectTransform>().sizeDelta;
-		float initRate = (float)initSize.x*1.0f/initSize.y;
-		float newRate = (float)newSize.x/initRate;
+		float initRate = initSize.x/initSize.y;
+		float newRate = newSize.x/initRate;
 		float newScale = 1;
 		if (newRate < newSize.y)
 		{
-			newScale = 1.0f*newSize.y/initSize.y;
+			newScale = newSize.y/initSize.y;
 		}
 		else
 		{
-			newScale = 1.0f*newSize.x/initSize.x;
+			newScale = newSize.x/initSize.x;
 		}
 		
 		Transform parentTransform = obj.transform.parent.transform;

@@ -78,7 +78,7 @@ public class FlowersBeautifulDisplay : MonoBehaviour {
 		if (flowerObj == null) {
 			yield break;
 		}
-		GameObject obj = Instantiate (waterRipplePrefs, flowerObj.transform.position, Quaternion.identity) as GameObject;
+		GameObject obj = Instantiate (waterRipplePrefs, flowerObj.transform.position, Quaternion.identity);
 		obj.SetActive (true);
 	}
 
