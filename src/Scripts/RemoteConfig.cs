@@ -18,9 +18,9 @@ public class RemoteConfig : MonoBehaviour {
 
     void HandleRemoteUpdate() {
         Log.i(RemoteSettings.GetString("RSTest", "Fail"));
-        initLevelAdsSetting(Map.GameMode.easy, 20);
-        initLevelAdsSetting(Map.GameMode.common, 20);
-        initLevelAdsSetting(Map.GameMode.hard, 20);
+        initLevelAdsSetting(Map.GameMode.easy, GameDataManager.LEVELS_PER_MODE);
+        initLevelAdsSetting(Map.GameMode.common, GameDataManager.LEVELS_PER_MODE);
+        initLevelAdsSetting(Map.GameMode.hard, GameDataManager.LEVELS_PER_MODE);
     }
 
 
@@ -49,7 +49,7 @@ public class RemoteConfig : MonoBehaviour {
     }
 
     public int getLevelAdsChance(Map.GameMode mode, int level) {
-        string key = "remoteconfig_cache_AdsLevel" + getLevelKey(mode, level);
+        string key = CACHE_PRE + "AdsLevel" + getLevelKey(mode, level);
         return CustomPlayerPrefs.GetInt(key, -1);
     }
 

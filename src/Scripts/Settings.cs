@@ -43,7 +43,7 @@ public class Settings: MonoBehaviour, MultipleLanguageUI {
             item.fadein();
         }
 
-		if((int)GameConfig.androidReleasePlatform==0){
+		if(GameConfig.androidReleasePlatform == GameConfig.AndroidReleasePlatform.Chinese){
 			languageItem.SetActive(false);
 		}else{
 			

@@ -46,7 +46,7 @@ public class Store : MonoBehaviour, MultipleLanguageUI {
     }
 
     void Start() {
-		if((int)GameConfig.androidReleasePlatform==0){
+		if(GameConfig.androidReleasePlatform == GameConfig.AndroidReleasePlatform.Chinese){
             StartCoroutine(checkAdsStatus());
         }
     }
@@ -69,7 +69,7 @@ public class Store : MonoBehaviour, MultipleLanguageUI {
 	    }
 	}
     public void initLanguage() {
-		if((int)GameConfig.androidReleasePlatform==0){
+		if(GameConfig.androidReleasePlatform == GameConfig.AndroidReleasePlatform.Chinese){
 			initLanguageOnChineseAndroid();
 		}else if(GameConfig.androidReleasePlatform == GameConfig.AndroidReleasePlatform.GooglePlay){
 			initLanguageOnGooglePlay();

@@ -341,7 +341,7 @@ public class GameContrlloer : MonoBehaviour {
         weatherController.reset();
         yield return new WaitForSeconds(3);
 
-        if (GameData.instance.level < 20) {
+        if (GameData.instance.level < GameDataManager.LEVELS_PER_MODE) {
             GameData.instance.level++;
             GameData.instance.mapData = FileHelper.readMap(GameData.instance.mode, GameData.instance.level);
             Loading.instance.nextLevel();

@@ -2,7 +2,7 @@ using System;
 
 public class GameDataManager {
     public static GameDataManager instance = new GameDataManager();
-    private const int LEVELS_PER_MODE = 20;
+    public const int LEVELS_PER_MODE = 20;
     private static readonly string[] IAP_IDS = {"net.zenreza.paperlotus.googleplay.sixhints", "net.zenreza.paperlotus.googleplay.twentyhints",
         "net.zenreza.paperlotus.googleplay.back", "net.zenreza.paperlotus.googleplay.presentb"};
     private static readonly string[] IAP_DEFAULT_PRICES = {"$0.99", "$2.99", "$1.99", "$3.99"};

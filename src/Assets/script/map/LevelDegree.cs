@@ -111,8 +111,8 @@ public class LevelDegree : MonoBehaviour {
             levelEffects.Clear ();
 
             foreach (GameObject thisGameObject in levels) {
-                iTween.MoveTo(thisGameObject, levelDegreePosition, 0.5f);
-                iTween.ScaleTo(thisGameObject, Vector2.zero, 0.5f);
+                iTween.MoveTo(thisGameObject, levelDegreePosition, time);
+                iTween.ScaleTo(thisGameObject, Vector2.zero, time);
             }
             levelsAniIng = false;
         }
