@@ -98,38 +98,32 @@ public class VerseUI : MonoBehaviour {
 
             List<int> finishList = TheaterDataManager.instance.getFinishCollectList(Theater.TheaterType.CollectionTheater1);
             foreach (var item in finishList) {
-                var temp = verseWords1[item];
-                temp.fadeout();
+                verseWords1[item].fadeout();
             }
 
             finishList = TheaterDataManager.instance.getFinishCollectList(Theater.TheaterType.CollectionTheater2);
             foreach (var item in finishList) {
-                var temp = verseWords2[item];
-                temp.fadeout();
+                verseWords2[item].fadeout();
             }
 
             finishList = TheaterDataManager.instance.getFinishCollectList(Theater.TheaterType.CollectionTheater3);
             foreach (var item in finishList) {
-                var temp = verseWords3[item];
-                temp.fadeout();
+                verseWords3[item].fadeout();
             }
 
             List<int> nonFinishList = TheaterDataManager.instance.getNonFinishCollectList(Theater.TheaterType.CollectionTheater1);
             foreach (var item in nonFinishList) {
-                var temp = verseWords1[item];
-                temp.fadeout20();
+                verseWords1[item].fadeout20();
             }
 
             nonFinishList = TheaterDataManager.instance.getNonFinishCollectList(Theater.TheaterType.CollectionTheater2);
             foreach (var item in nonFinishList) {
-                var temp = verseWords2[item];
-                temp.fadeout20();
+                verseWords2[item].fadeout20();
             }
 
             nonFinishList = TheaterDataManager.instance.getNonFinishCollectList(Theater.TheaterType.CollectionTheater3);
             foreach (var item in nonFinishList) {
-                var temp = verseWords3[item];
-                temp.fadeout20();
+                verseWords3[item].fadeout20();
             }
         }
     }

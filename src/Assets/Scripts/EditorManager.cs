@@ -422,7 +422,6 @@ public class EditorManager : MonoBehaviour {
 	{
 		while (count > 0) {
 			Log.i("Delete Step " + stepCount);
-			Step step = steps[stepCount -1];
 			steps.RemoveAt (stepCount - 1);
 			stepCount--;
 			count--;

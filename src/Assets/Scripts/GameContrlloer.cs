@@ -527,9 +527,8 @@ public class GameContrlloer : MonoBehaviour {
                     continue;
                 }
 
-                Step temp = stepTotal;
                 HintHelper.instance.steps[HintHelper.instance.hintStep] = HintHelper.instance.steps[step];
-                HintHelper.instance.steps[step] = temp;
+                HintHelper.instance.steps[step] = stepTotal;
                 break;
             }
         }
