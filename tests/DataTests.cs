@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using Xunit;
 using M = Map.GameMode;
 
-// Issue 4: player data, store, settings and languages, run as the example builds them.
+// Player data, store, settings and languages, run as the example builds them.
 public class DataTests : GameTest {
 	static GameDataManager data => GameDataManager.instance;
 

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Issue 6: the map editor scene (map_editor) and a level made in it played in the game.
+// The map editor scene (map_editor) and a level made in it played in the game.
 public class EditorTests : GameTest {
 	static EditorManager editor => GameObject.Find("EditorManager").GetComponent<EditorManager>();
 

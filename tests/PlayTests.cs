@@ -6,7 +6,7 @@ using UnityEngine;
 using Xunit;
 using M = Map.GameMode;
 
-// Issue 3: playing a level in the game scene (pond, tray, blooms, win, fail, back, hints, guides).
+// Playing a level in the game scene (pond, tray, blooms, win, fail, back, hints, guides).
 public class PlayTests : GameTest {
 	static Board board => Board.instance;
 	static Selector tray => Selector.instance;

@@ -7,7 +7,7 @@ using Xunit;
 using zenreza.MiraVex;
 using C = Theater.TheaterType;
 
-// Issue 5: the screens and the way between them, run as the example builds them.
+// The screens and the way between them, run as the example builds them.
 public class ScreenTests : GameTest {
 	static void run(params string[] lines) {
 		foreach (string l in lines) {
